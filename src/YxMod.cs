@@ -290,48 +290,47 @@ public partial class YxMod : MonoBehaviour
 			Aaf_XiayiReng();
 		}
 		bool flag3 = Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt);
-		// Alt takes precedence over Ctrl, which takes precedence over a held digit. For l = 9,
-		// Alpha1 + l is the key code after Alpha9, not Alpha0. The Fun_OPPIDforce calls get
-		// 1-based numbers.
+		// Alt takes precedence over Ctrl, which takes precedence over a held digit. The
+		// Fun_OPPIDforce calls get 1-based numbers.
 		for (int l = 0; l <= 9; l = checked(l + 1))
 		{
 			if (flag3)
 			{
-				if (Input.GetKeyDown(KeyCode.Alpha1 + l) || Input.GetKeyDown(KeyCode.Keypad1 + l))
+				if (Input.GetKeyDown(KeyCode.Alpha0 + (l + 1) % 10) || Input.GetKeyDown(KeyCode.Keypad0 + (l + 1) % 10))
 				{
 					Fun_OPPIDforceAll(checked(l + 1));
 				}
 			}
 			else if (flag)
 			{
-				if (Input.GetKeyDown(KeyCode.Alpha1 + l) || Input.GetKeyDown(KeyCode.Keypad1 + l))
+				if (Input.GetKeyDown(KeyCode.Alpha0 + (l + 1) % 10) || Input.GetKeyDown(KeyCode.Keypad0 + (l + 1) % 10))
 				{
 					Fun_OPPIDforce(checked(l + 1));
 				}
 			}
-			else if (Input.GetKey(KeyCode.Alpha1 + l))
+			else if (Input.GetKey(KeyCode.Alpha0 + (l + 1) % 10))
 			{
 				for (int m = 0; m <= 9; m = checked(m + 1))
 				{
 					// Both indices are checked against Human.all.Count so that pressing a digit
 					// above the player count does nothing.
-					if (m != l && (Input.GetKeyDown(KeyCode.Alpha1 + m) || Input.GetKeyDown(KeyCode.Keypad1 + m)) && l < Human.all.Count && m < Human.all.Count)
+					if (m != l && (Input.GetKeyDown(KeyCode.Alpha0 + (m + 1) % 10) || Input.GetKeyDown(KeyCode.Keypad0 + (m + 1) % 10)) && l < Human.all.Count && m < Human.all.Count)
 					{
 						Swap_Weapon(l, m);
 					}
 				}
 			}
-			else if (Input.GetKey(KeyCode.Keypad1 + l))
+			else if (Input.GetKey(KeyCode.Keypad0 + (l + 1) % 10))
 			{
 				for (int n = 0; n <= 9; n = checked(n + 1))
 				{
-					if (n != l && (Input.GetKeyDown(KeyCode.Alpha1 + n) || Input.GetKeyDown(KeyCode.Keypad1 + n)) && l < Human.all.Count && n < Human.all.Count)
+					if (n != l && (Input.GetKeyDown(KeyCode.Alpha0 + (n + 1) % 10) || Input.GetKeyDown(KeyCode.Keypad0 + (n + 1) % 10)) && l < Human.all.Count && n < Human.all.Count)
 					{
 						Swap_Weapon_E(l, n);
 					}
 				}
 			}
-			else if (Input.GetKeyDown(KeyCode.Alpha1 + l) && l < Human.all.Count)
+			else if (Input.GetKeyDown(KeyCode.Alpha0 + (l + 1) % 10) && l < Human.all.Count)
 			{
 				// A plain digit press swaps with player 0.
 				Swap_Weapon(0, l);
@@ -403,6 +402,6 @@ public partial class YxMod : MonoBehaviour
 		// activated.
 		NetGame.instance.AddLocalPlayer();
 		NetGame.instance.local.players[0].cameraController.gameCam.gameObject.SetActive(true);
-		GongYongTiShi(NetGame.instance.local, string.Format("添加本地玩家：{0}（原有{1}）", result, NetGame.instance.local.players.Count), TiShiMsgId.GeRenTiShi);
+		GongYongTiShi(NetGame.instance.local, string.Format("添加本地玩家：{0}（原有{1}）", 1, num2), TiShiMsgId.GeRenTiShi);
 	}
 }
