@@ -125,10 +125,10 @@ public partial class YxMod : MonoBehaviour
 		if (!One)
 		{
 			One = true;
-			UI_Main uI_Main = NetGame.instance.gameObject.AddComponent<UI_Main>();
-			KeyDisplayUI keyDisplayUI = NetGame.instance.gameObject.AddComponent<KeyDisplayUI>();
-			MiniMap miniMap = NetGame.instance.gameObject.AddComponent<MiniMap>();
-			FPSCounter fPSCounter = NetGame.instance.gameObject.AddComponent<FPSCounter>();
+			NetGame.instance.gameObject.AddComponent<UI_Main>();
+			NetGame.instance.gameObject.AddComponent<KeyDisplayUI>();
+			NetGame.instance.gameObject.AddComponent<MiniMap>();
+			NetGame.instance.gameObject.AddComponent<FPSCounter>();
 		}
 		if (UI_SheZhi.quchuqidonghuamian)
 		{
@@ -373,10 +373,8 @@ public partial class YxMod : MonoBehaviour
 		{
 			return;
 		}
-		string text = txt;
-		char[] separator = new char[1] { ' ' };
 		// Exactly one integer token is accepted, e.g. "2". "2 3" or "x" is ignored.
-		string[] array = text.Split(separator, StringSplitOptions.RemoveEmptyEntries);
+		string[] array = txt.Split(new char[1] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (array.Length != 1)
 		{
 			return;
