@@ -170,7 +170,7 @@ public partial class YxMod
 
 	public static void Fun_Player_SchAll()
 	{
-		for (int i = 0; i < Human.all.Count; i = checked(i + 1))
+		for (int i = 0; i < Human.all.Count; i++)
 		{
 			Show((i + 1) + " " + Human.all[i].player.host.name);
 		}
@@ -203,7 +203,7 @@ public partial class YxMod
 		if (YouBenDiWanJia(n))
 		{
 			List<NetPlayer> players = NetGame.instance.local.players;
-			for (int i = 0; i < players.Count; i = checked(i + 1))
+			for (int i = 0; i < players.Count; i++)
 			{
 				players[i].human.disableInput = i != n - 1;
 			}

@@ -68,9 +68,7 @@ public partial class YxMod : MonoBehaviour
 	{
 		if (NetGame.isServer)
 		{
-			// An empty Human.all gives num = -1, so the loop body never runs.
-			int num = checked(Human.all.Count - 1);
-			for (int i = 0; i <= num; i = checked(i + 1))
+			for (int i = 0; i < Human.all.Count; i++)
 			{
 				Field_PatchUnityPlayer(Human.all[i]);
 			}
@@ -231,8 +229,7 @@ public partial class YxMod : MonoBehaviour
 				FeiTian();
 			}
 			UI_WanJia.allfeitian = !UI_WanJia.allfeitian;
-			int num = checked(Human.all.Count - 1);
-			for (int i = 0; i <= num; i = checked(i + 1))
+			for (int i = 0; i < Human.all.Count; i++)
 			{
 				Human.all[i].feitian = UI_WanJia.allfeitian;
 				GongYongZu.A_UPAll_FeiTian(Human.all[i]);
@@ -259,8 +256,7 @@ public partial class YxMod : MonoBehaviour
 				FeiTian();
 			}
 			UI_WanJia.allchaoren = !UI_WanJia.allchaoren;
-			int num2 = checked(Human.all.Count - 1);
-			for (int j = 0; j <= num2; j = checked(j + 1))
+			for (int j = 0; j < Human.all.Count; j++)
 			{
 				Human.all[j].chaoren = UI_WanJia.allchaoren;
 			}
@@ -274,8 +270,7 @@ public partial class YxMod : MonoBehaviour
 				ShanXian();
 			}
 			UI_WanJia.allshanxian = !UI_WanJia.allshanxian;
-			int num3 = checked(Human.all.Count - 1);
-			for (int k = 0; k <= num3; k = checked(k + 1))
+			for (int k = 0; k < Human.all.Count; k++)
 			{
 				Human.all[k].shanxian = UI_WanJia.allshanxian;
 			}
@@ -292,25 +287,25 @@ public partial class YxMod : MonoBehaviour
 		bool flag3 = Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt);
 		// Alt takes precedence over Ctrl, which takes precedence over a held digit. The
 		// Fun_OPPIDforce calls get 1-based numbers.
-		for (int l = 0; l <= 9; l = checked(l + 1))
+		for (int l = 0; l <= 9; l++)
 		{
 			if (flag3)
 			{
 				if (Input.GetKeyDown(KeyCode.Alpha0 + (l + 1) % 10) || Input.GetKeyDown(KeyCode.Keypad0 + (l + 1) % 10))
 				{
-					Fun_OPPIDforceAll(checked(l + 1));
+					Fun_OPPIDforceAll(l + 1);
 				}
 			}
 			else if (flag)
 			{
 				if (Input.GetKeyDown(KeyCode.Alpha0 + (l + 1) % 10) || Input.GetKeyDown(KeyCode.Keypad0 + (l + 1) % 10))
 				{
-					Fun_OPPIDforce(checked(l + 1));
+					Fun_OPPIDforce(l + 1);
 				}
 			}
 			else if (Input.GetKey(KeyCode.Alpha0 + (l + 1) % 10))
 			{
-				for (int m = 0; m <= 9; m = checked(m + 1))
+				for (int m = 0; m <= 9; m++)
 				{
 					// Both indices are checked against Human.all.Count so that pressing a digit
 					// above the player count does nothing.
@@ -322,7 +317,7 @@ public partial class YxMod : MonoBehaviour
 			}
 			else if (Input.GetKey(KeyCode.Keypad0 + (l + 1) % 10))
 			{
-				for (int n = 0; n <= 9; n = checked(n + 1))
+				for (int n = 0; n <= 9; n++)
 				{
 					if (n != l && (Input.GetKeyDown(KeyCode.Alpha0 + (n + 1) % 10) || Input.GetKeyDown(KeyCode.Keypad0 + (n + 1) % 10)) && l < Human.all.Count && n < Human.all.Count)
 					{
@@ -390,7 +385,7 @@ public partial class YxMod : MonoBehaviour
 		if (num2 != 0)
 		{
 			GongYongTiShi(NetGame.instance.local, string.Format("添加本地玩家：{0}（原有{1}）", result, NetGame.instance.local.players.Count), TiShiMsgId.GeRenTiShi);
-			for (int i = 0; i < result; i = checked(i + 1))
+			for (int i = 0; i < result; i++)
 			{
 				NetGame.instance.AddLocalPlayer();
 			}
