@@ -206,8 +206,8 @@ public partial class YxMod : MonoBehaviour
 				}
 			}
 		}
-		bool flag = Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl);
-		if (flag && Input.GetKeyDown(KeyCode.F))
+		bool ctrl = Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl);
+		if (ctrl && Input.GetKeyDown(KeyCode.F))
 		{
 			Fun_Player_SchAll();
 		}
@@ -284,19 +284,19 @@ public partial class YxMod : MonoBehaviour
 		{
 			Aaf_XiayiReng();
 		}
-		bool flag3 = Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt);
+		bool alt = Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt);
 		// Alt takes precedence over Ctrl, which takes precedence over a held digit. The
 		// Fun_OPPIDforce calls get 1-based numbers.
 		for (int l = 0; l <= 9; l++)
 		{
-			if (flag3)
+			if (alt)
 			{
 				if (Input.GetKeyDown(KeyCode.Alpha0 + (l + 1) % 10) || Input.GetKeyDown(KeyCode.Keypad0 + (l + 1) % 10))
 				{
 					Fun_OPPIDforceAll(l + 1);
 				}
 			}
-			else if (flag)
+			else if (ctrl)
 			{
 				if (Input.GetKeyDown(KeyCode.Alpha0 + (l + 1) % 10) || Input.GetKeyDown(KeyCode.Keypad0 + (l + 1) % 10))
 				{
