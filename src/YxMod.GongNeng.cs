@@ -176,6 +176,12 @@ public partial class YxMod
 		}
 	}
 
+	// The key in the digit row from ling for player index i: 1 to 9, then 0 for the tenth.
+	private static KeyCode ShuZiJian(KeyCode ling, int i)
+	{
+		return ling + (i + 1) % 10;
+	}
+
 	// n counts from 1.
 	private static bool YouBenDiWanJia(int n)
 	{

@@ -291,41 +291,41 @@ public partial class YxMod : MonoBehaviour
 		{
 			if (alt)
 			{
-				if (Input.GetKeyDown(KeyCode.Alpha0 + (l + 1) % 10) || Input.GetKeyDown(KeyCode.Keypad0 + (l + 1) % 10))
+				if (Input.GetKeyDown(ShuZiJian(KeyCode.Alpha0, l)) || Input.GetKeyDown(ShuZiJian(KeyCode.Keypad0, l)))
 				{
 					Fun_OPPIDforceAll(l + 1);
 				}
 			}
 			else if (ctrl)
 			{
-				if (Input.GetKeyDown(KeyCode.Alpha0 + (l + 1) % 10) || Input.GetKeyDown(KeyCode.Keypad0 + (l + 1) % 10))
+				if (Input.GetKeyDown(ShuZiJian(KeyCode.Alpha0, l)) || Input.GetKeyDown(ShuZiJian(KeyCode.Keypad0, l)))
 				{
 					Fun_OPPIDforce(l + 1);
 				}
 			}
-			else if (Input.GetKey(KeyCode.Alpha0 + (l + 1) % 10))
+			else if (Input.GetKey(ShuZiJian(KeyCode.Alpha0, l)))
 			{
 				for (int m = 0; m <= 9; m++)
 				{
 					// Both indices are checked against Human.all.Count so that pressing a digit
 					// above the player count does nothing.
-					if (m != l && (Input.GetKeyDown(KeyCode.Alpha0 + (m + 1) % 10) || Input.GetKeyDown(KeyCode.Keypad0 + (m + 1) % 10)) && l < Human.all.Count && m < Human.all.Count)
+					if (m != l && (Input.GetKeyDown(ShuZiJian(KeyCode.Alpha0, m)) || Input.GetKeyDown(ShuZiJian(KeyCode.Keypad0, m))) && l < Human.all.Count && m < Human.all.Count)
 					{
 						Swap_Weapon(l, m);
 					}
 				}
 			}
-			else if (Input.GetKey(KeyCode.Keypad0 + (l + 1) % 10))
+			else if (Input.GetKey(ShuZiJian(KeyCode.Keypad0, l)))
 			{
 				for (int n = 0; n <= 9; n++)
 				{
-					if (n != l && (Input.GetKeyDown(KeyCode.Alpha0 + (n + 1) % 10) || Input.GetKeyDown(KeyCode.Keypad0 + (n + 1) % 10)) && l < Human.all.Count && n < Human.all.Count)
+					if (n != l && (Input.GetKeyDown(ShuZiJian(KeyCode.Alpha0, n)) || Input.GetKeyDown(ShuZiJian(KeyCode.Keypad0, n))) && l < Human.all.Count && n < Human.all.Count)
 					{
 						Swap_Weapon_E(l, n);
 					}
 				}
 			}
-			else if (Input.GetKeyDown(KeyCode.Alpha0 + (l + 1) % 10) && l < Human.all.Count)
+			else if (Input.GetKeyDown(ShuZiJian(KeyCode.Alpha0, l)) && l < Human.all.Count)
 			{
 				// A plain digit press swaps with player 0.
 				Swap_Weapon(0, l);
